@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace Bulucu
+{
+    public partial class App : Application
+    {
+    }
+}

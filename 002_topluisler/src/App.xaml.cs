@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace toplu_isler
+{
+    public partial class App : Application
+    {
+    }
+}
