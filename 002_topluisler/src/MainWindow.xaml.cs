@@ -602,6 +602,72 @@ namespace toplu_isler
             }
         }
 
+        private void Btn_hesapla_Click(object sender, RoutedEventArgs e)
+        {
+            this.Cursor = Cursors.Wait;
+            if (degisecek == null || degisecek.Count == 0)
+            {
+                MessageBox.Show("Bu filtreye ait kart bulunmamaktadır.");
+            }
+            else
+            {
+                try
+                {
+                    VF.HesaplamaBaslat(degisecek.Select(x => x.kartNo).ToList());
+                    MessageBox.Show("Hesaplama Tamamlanmıştır.");
+                }
+                catch (Exception ex)
+                {
+                    this.Cursor = Cursors.Arrow;
+                    MessageBox.Show(ex.Message);
+                }
+                File.WriteAllText(txtpath, dbname);
+            }
+            this.Cursor = Cursors.Arrow;
+        }
+
+        private void Btn_masrafdegis_Click(object sender, RoutedEventArgs e)
+        {
+            this.Cursor = Cursors.Wait;
+            if (txt_masrafkodu.Text == "" || txt_masrafmiktar.Text == "" || dp_masraftarihi.Text == "" || cmb_mastur.Text == "")
+            {
+                MessageBox.Show("Lütfen masraf kodu, miktar, masraf tarihi ve tür giriniz.");
+                this.Cursor = Cursors.Arrow;
+            }
+            else
+            {
+                if (eklenecekMasraflar == null || eklenecekMasraflar.Count == 0)
+                {
+                    MessageBox.Show("Bu filtreye ait kart bulunmamaktadır.");
+                }
+                else
+                {
+                    try
+                    {
+                        double miktar = Convert.ToDouble(txt_masrafmiktar.Text);
+                        DateTime masrafTarihi = Convert.ToDateTime(dp_masraftarihi.Text);
+                        // A card can have several expense rows; each card gets the new expense once.
+                        distinctmasraflar = eklenecekMasraflar.GroupBy(x => x.kartNo).Select(x => x.First()).ToList();
+                        foreach (Masraf item in distinctmasraflar)
+                        {
+                            VF.EkleMasraflar(item, txt_masrafkodu.Text, miktar, masrafTarihi, txt_aciklama.Text, txt_maskim.Text, cmb_mastur.SelectedIndex);
+                        }
+                        VF.HesaplamaBaslat(distinctmasraflar.Select(x => x.kartNo).ToList());
+                        masraflar = VF.MasraflarGetir(dosyaTurleri, masrafturleri);
+                        MessageBox.Show("Masraflar Eklenmiştir.");
+                        MasrafListele();
+                    }
+                    catch (Exception ex)
+                    {
+                        this.Cursor = Cursors.Arrow;
+                        MessageBox.Show(ex.Message);
+                    }
+                }
+                File.WriteAllText(txtpath, dbname);
+                this.Cursor = Cursors.Arrow;
+            }
+        }
+
         /// <summary>
         /// Applies every non-empty field on the Excel tab to the cards that were loaded from the
         /// sheet. Fields left empty are skipped.
