@@ -572,10 +572,9 @@ namespace toplu_isler
                         foreach (Veri item in degisecek)
                         {
                             DateTime kapanisTarihi = Convert.ToDateTime(dp_kapanistarhi2.Text);
-                            // The new date is sent in yyyyMMddHHmmss form, together with the
-                            // card's current encoded closing date. For example, 5 March 2024
-                            // becomes 20240305000000.
-                            VF.GuncelleKapanisTarihi(item.kartNo, kapanisTarihi.ToString("yyyyMMddHHmmss"), item.kapanisTarihiEnc);
+                            // The new date is sent as text that Convert.ToDateTime reads, together
+                            // with the card's current encoded closing date.
+                            VF.GuncelleKapanisTarihi(item.kartNo, kapanisTarihi.ToString(), item.kapanisTarihiEnc);
                         }
                         TumVeri.Clear();
                         TumVeri = VF.ListeGetir(dosyaTurleri);
@@ -678,6 +677,7 @@ namespace toplu_isler
             string icradairesi = cmb_icradairesi_EXCEL.Text;
             string kpntrh = dp_kapanistarhi_EXCEL.Text;
             string tkptrh = dp_takiptarihi_EXCEL.Text;
+            string icradosyano = txt_icradosyano_EXCEL.Text;
             try
             {
                 if (dsty != "")
@@ -697,6 +697,13 @@ namespace toplu_isler
                         VF.GuncelleIcraDairesi(item.kartNo, icradairesi);
                         int aId = icraDaireleri.Where(x => x.DaireAdi == icradairesi).Select(x => x.Id).FirstOrDefault();
                         VF.GuncelleAIcraDairesi(item.kartNo, aId);
+                    }
+                }
+                if (icradosyano != "")
+                {
+                    foreach (Veri item in degisecek)
+                    {
+                        VF.GuncelleIcraDosyaNo(item.kartNo, icradosyano);
                     }
                 }
                 if (kpntrh != "")
@@ -743,7 +750,7 @@ namespace toplu_isler
             {
                 // Only the exact text "00:00:00" is removed, so any other time of day stays
                 // visible.
-                item.kapanisTarihi = Encode.sqlktc(item.kapanisTarihi).Replace("00:00:00", "");
+                item.kapanisTarihi = Encode.sqlktc(item.kapanisTarihiEnc).Replace("00:00:00", "");
 
             }
             return veriler;
@@ -762,11 +769,13 @@ namespace toplu_isler
         {
             // After four characters are typed, a "/" is appended and the caret is moved after it;
             // for example, "1234" becomes "1234/". The check runs on every key release, so
-            // deleting back to four characters adds the slash again.
-            if (txt_ilkdosyano.Text.Count() == 4)
+            // deleting back to four characters adds the slash again. Both file number boxes use
+            // this handler, so it works on the box that raised it.
+            TextBox kutu = (TextBox)sender;
+            if (kutu.Text.Count() == 4)
             {
-                txt_ilkdosyano.Text = txt_ilkdosyano.Text + "/";
-                txt_ilkdosyano.SelectionStart = 5;
+                kutu.Text = kutu.Text + "/";
+                kutu.SelectionStart = 5;
             }
         }
 
@@ -887,8 +896,7 @@ namespace toplu_isler
             konum = 2;
             this.Cursor = Cursors.Wait;
             // Closing dates are converted before the working set is copied, so the working set
-            // shows converted values. Entering this tab again after leaving it converts the list
-            // again.
+            // shows converted values. Each entry decodes the packed form again.
             TumVeri = KapanisTarihleriEncode(TumVeri);
             degisecek.Clear();
             degisecek.AddRange(TumVeri);

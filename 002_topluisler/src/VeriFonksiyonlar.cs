@@ -123,8 +123,10 @@ namespace toplu_isler
                     mf.aicraId = SafeGetInt(dr, "aicraId");
                     mf.kartNo = SafeGetInt(dr, "KARTNO");
                     string val = SafeGetValue(dr, "CONTROL1");
-                    // Unlike ListeGetir, an empty CONTROL1 is not defaulted to 1 here, so
-                    // Convert.ToInt32 throws FormatException for it.
+                    if (val == "")
+                    {
+                        val = "1";
+                    }
                     mf.kartinStatusu = turkcekarakterecevir(DosyaTuruGetir(dosyaturleri, Convert.ToInt32(val)));
                     mf.alacakliAdSoyad = turkcekarakterecevir(SafeGetValue(dr, "aAdi"));
                     mf.borcluAdSoyad = turkcekarakterecevir(SafeGetValue(dr, "bAdi"));
@@ -150,8 +152,8 @@ namespace toplu_isler
                         mf.masrafTarihi = null;
                     }
                     // Matches the KOD text against the 1-based slot Ids built in MasrafTuruGetir.
-                    // When no Id matches, masrafTuru stays null.
-                    mf.masrafTuru = mt.Where(x => x.Id == Convert.ToInt32(mf.masrafKodu)).Select(x => x.Tur).FirstOrDefault();
+                    // When no Id matches, or the card has no expense, masrafTuru stays null.
+                    mf.masrafTuru = mt.Where(x => mf.masrafKodu != "" && x.Id == Convert.ToInt32(mf.masrafKodu)).Select(x => x.Tur).FirstOrDefault();
                     mf.masrafAciklama = turkcekarakterecevir(SafeGetValue(dr, "aciklama"));
                     // Only RESMI = 1 counts as official. NULL reads as 0 and becomes HAYIR.
                     int resmi = SafeGetInt(dr,"RESMI");
