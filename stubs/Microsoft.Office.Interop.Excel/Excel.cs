@@ -27,7 +27,8 @@ namespace Microsoft.Office.Interop.Excel
                     while (okuyucu.Read())
                     {
                         object[] satir = new object[okuyucu.FieldCount];
-                        okuyucu.GetValues(satir);
+                        for (int i = 0; i < satir.Length; i++)
+                            satir[i] = okuyucu.GetValue(i);
                         satirlar.Add(satir);
                         if (satir.Length > sutunSayisi)
                             sutunSayisi = satir.Length;
