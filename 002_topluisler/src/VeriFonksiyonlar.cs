@@ -121,7 +121,9 @@ namespace toplu_isler
                 {
                     Masraf mf = new Masraf();
                     mf.aicraId = SafeGetInt(dr, "aicraId");
-                    mf.kartNo = SafeGetInt(dr, "KARTNO");
+                    // GetOrdinal finds masraf's kartno first, NULL for a card with no expense; the
+                    // card's own number is icratakip's, the last column of that name.
+                    mf.kartNo = dr.GetInt32(Enumerable.Range(0, dr.FieldCount).Last(i => string.Equals(dr.GetName(i), "KARTNO", StringComparison.OrdinalIgnoreCase)));
                     string val = SafeGetValue(dr, "CONTROL1");
                     if (val == "")
                     {
