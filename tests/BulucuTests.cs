@@ -1,0 +1,32 @@
+using System.Net;
+using System.Net.Sockets;
+using Bulucu;
+using Xunit;
+
+namespace Tests
+{
+    public class BulucuTests
+    {
+        [Fact]
+        public void ConnectHost_ReturnsTrueForAListeningPort()
+        {
+            TcpListener dinleyici = new TcpListener(IPAddress.Loopback, 0);
+            dinleyici.Start();
+            try
+            {
+                int port = ((IPEndPoint)dinleyici.LocalEndpoint).Port;
+                Assert.True(new Fonksiyonlar().ConnectHost("127.0.0.1", port, 2));
+            }
+            finally
+            {
+                dinleyici.Stop();
+            }
+        }
+
+        [Fact]
+        public void GetMachineNameFromIPAddress_FallsBackToTheTextWhenLookupFails()
+        {
+            Assert.Equal("256.0.0.1", new Fonksiyonlar().GetMachineNameFromIPAddress("256.0.0.1"));
+        }
+    }
+}
