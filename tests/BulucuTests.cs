@@ -24,9 +24,13 @@ namespace Tests
         }
 
         [Fact]
-        public void GetMachineNameFromIPAddress_FallsBackToTheTextWhenLookupFails()
+        public void GetMachineNameFromIPAddress_GivesTheNameOrFallsBackToTheText()
         {
-            Assert.Equal("256.0.0.1", new Fonksiyonlar().GetMachineNameFromIPAddress("256.0.0.1"));
+            Fonksiyonlar fonk = new Fonksiyonlar();
+            Assert.Equal("localhost", fonk.GetMachineNameFromIPAddress("127.0.0.1"));
+            // A name longer than 255 characters fails before any lookup is sent.
+            string uzun = new string('a', 256);
+            Assert.Equal(uzun, fonk.GetMachineNameFromIPAddress(uzun));
         }
     }
 }
