@@ -117,13 +117,14 @@ namespace toplu_isler
             kom.CommandText = soru;
             using (MySqlDataReader dr = kom.ExecuteReader())
             {
+                // GetOrdinal finds masraf's kartno first, NULL for a card with no expense; the
+                // card's own number is icratakip's, the last column of that name.
+                int kartSutunu = Enumerable.Range(0, dr.FieldCount).Last(i => string.Equals(dr.GetName(i), "KARTNO", StringComparison.OrdinalIgnoreCase));
                 while (dr.Read())
                 {
                     Masraf mf = new Masraf();
                     mf.aicraId = SafeGetInt(dr, "aicraId");
-                    // GetOrdinal finds masraf's kartno first, NULL for a card with no expense; the
-                    // card's own number is icratakip's, the last column of that name.
-                    mf.kartNo = dr.GetInt32(Enumerable.Range(0, dr.FieldCount).Last(i => string.Equals(dr.GetName(i), "KARTNO", StringComparison.OrdinalIgnoreCase)));
+                    mf.kartNo = dr.GetInt32(kartSutunu);
                     string val = SafeGetValue(dr, "CONTROL1");
                     if (val == "")
                     {
