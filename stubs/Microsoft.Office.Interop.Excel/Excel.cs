@@ -3,6 +3,7 @@
 // .xls/.xlsx file through the ExcelDataReader package. Sheets and cells are 1-based, as in Excel.
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using ExcelDataReader;
 
 namespace Microsoft.Office.Interop.Excel
@@ -23,17 +24,14 @@ namespace Microsoft.Office.Interop.Excel
                 do
                 {
                     List<object[]> satirlar = new List<object[]>();
-                    int sutunSayisi = 0;
                     while (okuyucu.Read())
                     {
                         object[] satir = new object[okuyucu.FieldCount];
                         for (int i = 0; i < satir.Length; i++)
                             satir[i] = okuyucu.GetValue(i);
                         satirlar.Add(satir);
-                        if (satir.Length > sutunSayisi)
-                            sutunSayisi = satir.Length;
                     }
-                    sayfalar.Add(new Worksheet(new Range(satirlar, sutunSayisi)));
+                    sayfalar.Add(new Worksheet(new Range(satirlar)));
                 } while (okuyucu.NextResult());
             }
             return new Workbook(new Sheets(sayfalar));
@@ -71,11 +69,11 @@ namespace Microsoft.Office.Interop.Excel
     {
         private readonly List<object[]> satirlar;
 
-        public Range(List<object[]> satirlar, int sutunSayisi)
+        public Range(List<object[]> satirlar)
         {
             this.satirlar = satirlar;
             Rows = new Sayi(satirlar.Count);
-            Columns = new Sayi(sutunSayisi);
+            Columns = new Sayi(satirlar.Select(x => x.Length).DefaultIfEmpty(0).Max());
         }
 
         private Range(object value2) { Value2 = value2; }
