@@ -8,19 +8,20 @@ namespace Tests
     public class BulucuTests
     {
         [Fact]
-        public void ConnectHost_ReturnsTrueForAListeningPort()
+        public void ConnectHost_IsTrueForAListeningPortAndFalseForARefusedOne()
         {
             TcpListener dinleyici = new TcpListener(IPAddress.Loopback, 0);
             dinleyici.Start();
+            int port = ((IPEndPoint)dinleyici.LocalEndpoint).Port;
             try
             {
-                int port = ((IPEndPoint)dinleyici.LocalEndpoint).Port;
                 Assert.True(new Fonksiyonlar().ConnectHost("127.0.0.1", port, 2));
             }
             finally
             {
                 dinleyici.Stop();
             }
+            Assert.False(new Fonksiyonlar().ConnectHost("127.0.0.1", port, 2));
         }
 
         [Fact]
