@@ -53,9 +53,9 @@ namespace Bulucu
 
                     bilgisayar.ipAdress = localIp + i.ToString();
                     bilgisayar.pcName = fonk.GetMachineNameFromIPAddress(bilgisayar.ipAdress);
-                    // Hitting a name containing NAS stops the whole scan, not just this host.
+                    // A name containing NAS is skipped; the scan goes on with the next host.
                     if (bilgisayar.pcName.Contains("NAS"))
-                        break;
+                        continue;
 
                     bilgisayar.port = "8080";
                     // Later ports overwrite earlier ones, so the last answering port of 3306,
@@ -91,7 +91,7 @@ namespace Bulucu
                         bilgisayar.ipAdress = localIp + i.ToString();
                         bilgisayar.pcName = fonk.GetMachineNameFromIPAddress(bilgisayar.ipAdress);
                         if (bilgisayar.pcName.Contains("NAS"))
-                            break;
+                            continue;
 
                         bilgisayar.port = "8080";
                         for (int port_no = 0; port_no < 3; port_no++)
