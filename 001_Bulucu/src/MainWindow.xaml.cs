@@ -111,7 +111,8 @@ namespace Bulucu
                 }
             }
 
-            // Used when the first pass found nothing; overwritten on click.
+            // Used when the first pass found nothing; overwritten on click unless no machine is
+            // chosen.
             if (!calisti)
             {
                 pcInfo = "-1|ANA|8080";
@@ -131,9 +132,9 @@ namespace Bulucu
                 // text.
                 pcInfo = "E|ana|" + cmb_port.Text;
             }
-            else
+            else if (cmb_bilgisayarlar.SelectedItem != null)
             {
-                // Needs a selected item; with none, SelectedItem is null and this throws.
+                // With no machine chosen, pcInfo keeps what the scan left in it.
                 Bilgisayar bilgisayar = Bilgisayarlar.Where(x => x.pcName == cmb_bilgisayarlar.SelectedItem.ToString()).FirstOrDefault();
                 // Machine line has two fields, IP and port, unlike the three-field main computer
                 // line.
