@@ -54,7 +54,7 @@ namespace toplu_isler
             if (args.Length > 1)
             {
                 server = args[1];
-                port = args[2];
+                port = args.Length > 2 ? args[2] : port;
             }
             // A failed open is tried exactly once more with the same settings. The result of the
             // second try is not checked, so conn may be left unopened.
