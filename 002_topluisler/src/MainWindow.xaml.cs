@@ -669,10 +669,15 @@ namespace toplu_isler
 
         /// <summary>
         /// Applies every non-empty field on the Excel tab to the cards that were loaded from the
-        /// sheet. Fields left empty are skipped.
+        /// sheet. Fields left empty are skipped; with no sheet loaded nothing is changed.
         /// </summary>
         private void Btn_ExcelDegis_Click(object sender, RoutedEventArgs e)
         {
+            if (ExcelKartlar == null || ExcelKartlar.Count == 0)
+            {
+                MessageBox.Show("Bu filtreye ait kart bulunmamaktadır.");
+                return;
+            }
             string dsty = cmb_degisdosyadurumu_EXCEL.Text.Trim();
             string icradairesi = cmb_icradairesi_EXCEL.Text;
             string kpntrh = dp_kapanistarhi_EXCEL.Text;
@@ -952,7 +957,7 @@ namespace toplu_isler
         }
         /// <summary>
         /// The Excel tab leaves the card list and the working set unchanged until a sheet is
-        /// loaded.
+        /// loaded, and forgets a sheet loaded on an earlier visit, so changes wait for a new load.
         /// </summary>
         private void besinci()
         {
@@ -960,6 +965,7 @@ namespace toplu_isler
             {
                 return;
             }
+            ExcelKartlar = null;
             HepsiniGizle();
             ClearAll();
             konum = 5;
