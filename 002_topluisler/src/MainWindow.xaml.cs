@@ -418,6 +418,8 @@ namespace toplu_isler
                         // Recalculation runs only after every status update has been written and
                         // the card list has been reloaded.
                         VF.HesaplamaBaslat(degisecek.Select(tt => tt.kartNo).ToList());
+                        MessageBox.Show("Dosya Durumları Güncellenmiştir.");
+                        Listele();
                     }
                     catch (Exception ex)
                     {
@@ -427,8 +429,6 @@ namespace toplu_isler
                     // Saves the database name in use back to ipdb.txt, so the next start connects
                     // to the same database. This line runs even if the update loop failed.
                     File.WriteAllText(txtpath, dbname);
-                    MessageBox.Show("Dosya Durumları Güncellenmiştir.");
-                    Listele();
                 }
                 this.Cursor = Cursors.Arrow;
             }
