@@ -134,13 +134,24 @@ namespace toplu_isler
 
         private void Btn_listele_Click(object sender, RoutedEventArgs e)
         {
-            if (dg_masraf.Visibility == Visibility.Visible)
+            try
             {
-                MasrafListele();
+                if (dg_masraf.Visibility == Visibility.Visible)
+                {
+                    MasrafListele();
+                }
+                else
+                {
+                    Listele();
+                }
             }
-            else
+            catch (Exception ex)
             {
-                Listele();
+                // A listing that fails half way leaves no cards to change, rather than a set
+                // that the grid does not show.
+                degisecek.Clear();
+                eklenecekMasraflar.Clear();
+                MessageBox.Show(ex.Message);
             }
 
         }
@@ -233,8 +244,8 @@ namespace toplu_isler
             }
             if (txt_ilkkarttno.Text != "" && txt_sonkartno.Text != "")
             {
-                // Non-numeric card numbers throw a FormatException. That exception is not caught
-                // in this method.
+                // Non-numeric card numbers throw a FormatException, which the callers show as a
+                // message.
                 int ilk = Convert.ToInt32(txt_ilkkarttno.Text);
                 int son = Convert.ToInt32(txt_sonkartno.Text);
                 // Both ends are inclusive; for example, 100 to 105 keeps six cards if all of them
