@@ -158,6 +158,7 @@ namespace toplu_isler
 
         private void Btn_exceldenlistele_Click(object sender, RoutedEventArgs e)
         {
+            Microsoft.Office.Interop.Excel.Application xlApp = null;
             try
             {
                 ExcelKartlar = new List<int>();
@@ -168,7 +169,7 @@ namespace toplu_isler
                 fDialog.InitialDirectory = System.AppDomain.CurrentDomain.BaseDirectory;
                 fDialog.ShowDialog();
 
-                Microsoft.Office.Interop.Excel.Application xlApp = new Microsoft.Office.Interop.Excel.Application();
+                xlApp = new Microsoft.Office.Interop.Excel.Application();
                 Microsoft.Office.Interop.Excel.Workbook wb = xlApp.Workbooks.Open(fDialog.FileName);
                 Microsoft.Office.Interop.Excel.Worksheet sht = wb.Sheets[1];
 
@@ -197,14 +198,20 @@ namespace toplu_isler
                     // entry per sheet row.
                     ExcelKartlar.Add(str);
                 }
-                // The Excel application and workbook are never closed or released here, so each
-                // load leaves them open.
+                // The workbook is closed unsaved here, and Excel itself below, whether or not the
+                // load succeeded.
+                wb.Close(false);
                 ExceldenListele(ExcelKartlar);
 
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+            }
+            finally
+            {
+                if (xlApp != null)
+                    xlApp.Quit();
             }
         }
 

@@ -11,6 +11,9 @@ namespace Microsoft.Office.Interop.Excel
     public class Application
     {
         public Workbooks Workbooks { get; } = new Workbooks();
+
+        /// <summary>Open reads each file whole and closes it, so Excel holds nothing to end.</summary>
+        public void Quit() { }
     }
 
     public class Workbooks
@@ -43,6 +46,9 @@ namespace Microsoft.Office.Interop.Excel
         public Workbook(Sheets sheets) { Sheets = sheets; }
 
         public Sheets Sheets { get; }
+
+        /// <summary>Nothing to close or save: Open has already closed the file.</summary>
+        public void Close(object SaveChanges) { }
     }
 
     public class Sheets
