@@ -501,7 +501,8 @@ namespace toplu_isler
         private void Btn_icradairesidegistir_Click(object sender, RoutedEventArgs e)
         {
             this.Cursor = Cursors.Wait;
-            if (cmb_icradairesi.Text == "")
+            // The office and the file number are each optional; only both empty is refused.
+            if (cmb_icradairesi.Text == "" && txt_ilkdosyano.Text == "")
             {
                 MessageBox.Show("Lütfen İcra Dairesi seçiniz.");
                 this.Cursor = Cursors.Arrow;
@@ -512,7 +513,7 @@ namespace toplu_isler
                 {
                     MessageBox.Show("Bu filtreye ait kart bulunmamaktadır.");
                 }
-                else
+                else if (cmb_icradairesi.Text != "")
                 {
 
                     try
