@@ -792,11 +792,11 @@ namespace toplu_isler
         private void Txt_ilkdosyano_KeyUp(object sender, KeyEventArgs e)
         {
             // After four characters are typed, a "/" is appended and the caret is moved after it;
-            // for example, "1234" becomes "1234/". The check runs on every key release, so
-            // deleting back to four characters adds the slash again. Both file number boxes use
-            // this handler, so it works on the box that raised it.
+            // for example, "1234" becomes "1234/". Backspace back to four characters adds no
+            // slash, so the entry can be shortened. Both file number boxes use this handler, so it
+            // works on the box that raised it.
             TextBox kutu = (TextBox)sender;
-            if (kutu.Text.Count() == 4)
+            if (kutu.Text.Count() == 4 && e.Key != Key.Back)
             {
                 kutu.Text = kutu.Text + "/";
                 kutu.SelectionStart = 5;
