@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using System.Text;
 
 namespace toplu_isler
@@ -7,7 +6,6 @@ namespace toplu_isler
     public static class Encode
     {
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string kapanisTarihi(string text, string tarih)
         {
             // Pads with '0' to at least 50 characters so that the write ending at offset 48 always
@@ -23,7 +21,6 @@ namespace toplu_isler
 
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string ReplaceData(string text, string replaceText, int index)
         {
 
@@ -37,7 +34,6 @@ namespace toplu_isler
             return sb.ToString();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string ReplaceTextPoint(string text, string replaceText, int start, int length)
         {
             // Start and length are 1-based. After the decrement, length - 1 characters are removed
@@ -52,7 +48,6 @@ namespace toplu_isler
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string sqltkc(string text)
         {
             // Blank input skips the query. Both blank input and a failed query return an empty
@@ -82,7 +77,6 @@ namespace toplu_isler
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string sqlktc1(string dosyano)
         {
             string sql = "select tarih_enc from tur_ödemesi where dosyano=@dosyano";
@@ -109,7 +103,6 @@ namespace toplu_isler
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string sqlktc(string gelen)
         {
             try
@@ -152,7 +145,6 @@ namespace toplu_isler
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string sqlrkcDouble(double tutar)
         {
             try
@@ -165,7 +157,6 @@ namespace toplu_isler
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string sqlrkc(string text)
         {
             // Replaces the decimal comma with a dot so that MySQL reads the amount as a number.

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Xml.Serialization;
 
@@ -18,7 +17,6 @@ namespace toplu_isler
     /// </summary>
     public class VeriFonksiyonlar
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<Veri> ListeGetir(string[] dosyaturleri)
         {
             List<Veri> dtlToplu = new List<Veri>();
@@ -62,7 +60,6 @@ namespace toplu_isler
             }
             return dtlToplu;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Veri TekGetir(string[] dosyaturleri, int kart)
         {
             string soru = "Select * from icratakip where KARTNO=" + kart;
@@ -104,7 +101,6 @@ namespace toplu_isler
             return vr;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<Masraf> MasraflarGetir(string[] dosyaturleri, List<MasrafTur> mt)
         {
             List<Masraf> dtlToplu = new List<Masraf>();
@@ -171,7 +167,6 @@ namespace toplu_isler
             return dtlToplu;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string turkcekarakterecevir(string src)
         {
             // Maps characters that arrive in their Latin-1 positions (Þ þ Ð ð Ý ý) to the Turkish
@@ -189,7 +184,6 @@ namespace toplu_isler
         /// Returns "" both for SQL NULL and when the column is missing or cannot be read as a
         /// string, so callers cannot tell these cases apart.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string SafeGetValue(MySqlDataReader reader, string name)
         {
             try
@@ -204,7 +198,6 @@ namespace toplu_isler
                 return string.Empty;
             }
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int SafeGetInt(MySqlDataReader reader, string name)
         {
             try
@@ -217,7 +210,6 @@ namespace toplu_isler
                 return 0;
             }
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<IcraDaire> IcraDaireleriGetir()
         {
             List<IcraDaire> icdaires = new List<IcraDaire>();
@@ -246,7 +238,6 @@ namespace toplu_isler
             }
             return icdaires;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string[] DosyaTurleriGetir()
         {
             string enc = "";
@@ -276,7 +267,6 @@ namespace toplu_isler
             sonuc = enc.Split(',');
             return sonuc;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string DosyaTuruGetir(string[] dtler, int kod)
         {
             string tur = "";
@@ -285,7 +275,6 @@ namespace toplu_isler
             tur = dtler[kod - 1];
             return tur;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int DosyaTuruKodGetir(string[] dtler, string statu)
         {
             int kod = 0;
@@ -299,7 +288,6 @@ namespace toplu_isler
             }
             return kod;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void HesaplamaBaslat(List<int> kartnolar)
         {
             // The table is dropped and rebuilt first, so it holds only this batch's KARTNO values.
@@ -328,7 +316,6 @@ namespace toplu_isler
                 calculate.WaitForExit();
             }
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void createChesapTable()
         {
             string sql = "DROP TABLE IF EXISTS tumchesap";
@@ -364,7 +351,6 @@ namespace toplu_isler
             komut.ExecuteNonQuery();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<string> KapanisTarihleriGetir()
         {
             List<string> tarihler = new List<string>();
@@ -395,7 +381,6 @@ namespace toplu_isler
             }
             return tarihler;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<MasrafTur> MasrafTuruGetir()
         {
             List<MasrafTur> masraftur = new List<MasrafTur>();
@@ -448,7 +433,6 @@ namespace toplu_isler
             return masraftur;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void GuncelleKartStatusu(int dosyano, int statu)
         {
             using (MySqlCommand kom = new MySqlCommand())
@@ -459,7 +443,6 @@ namespace toplu_isler
                 kom.ExecuteNonQuery();
             }
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void GuncelleTakipTarihi(int dosyano, DateTime tarih)
         {
             using (MySqlCommand com = new MySqlCommand())
@@ -471,7 +454,6 @@ namespace toplu_isler
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void GuncelleIcraDosyaNo(int dosyano, string icradosno)
         {
             using (MySqlCommand com = new MySqlCommand())
@@ -482,7 +464,6 @@ namespace toplu_isler
                 com.ExecuteNonQuery();
             }
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void GuncelleIcraDairesi(int dosyano, string icradaire)
         {
             using (MySqlCommand com = new MySqlCommand())
@@ -496,7 +477,6 @@ namespace toplu_isler
                 com.ExecuteNonQuery();
             }
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void GuncelleAIcraDairesi(int dosyano, int icradairekod)
         {
             string aicradaire = "";
@@ -525,7 +505,6 @@ namespace toplu_isler
                 k.ExecuteNonQuery();
             }
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void GuncelleKapanisTarihi(int dosyano, string tarih,string atarihler)
         {
             // A value containing "RK" is passed on unchanged. Anything else must parse as a date,
@@ -541,7 +520,6 @@ namespace toplu_isler
                 kom.ExecuteNonQuery();
             }
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void EkleMasraflar(Masraf masraf, string kod, double miktar, DateTime tarih, string aciklama, string kim, int tur)
         {
             using(MySqlCommand com = new MySqlCommand())
@@ -560,7 +538,6 @@ namespace toplu_isler
                 com.ExecuteNonQuery();
             }
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string TarihlerGetir(string dosyaNo)
         {
             string sonuc = "";
