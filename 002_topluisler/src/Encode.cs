@@ -16,8 +16,7 @@ namespace toplu_isler
             string donustarih = sqltkc(tarih);
             // The formatted date ends just before offset 48, so its characters overwrite the ones
             // immediately before it.
-            string donusstring = ReplaceData(text, donustarih, 48);
-            return donusstring;
+            return ReplaceData(text, donustarih, 48);
 
         }
 
@@ -26,7 +25,7 @@ namespace toplu_isler
 
             // Text is written so that it ends at index. A replacement longer than index gives a
             // negative start and throws.
-            int realStart = (index - replaceText.Length);
+            int realStart = index - replaceText.Length;
             StringBuilder sb = new StringBuilder(text);
             sb.Remove(realStart, replaceText.Length);
             sb.Insert(realStart, replaceText);
@@ -113,12 +112,9 @@ namespace toplu_isler
                 string orta = hepsi.Substring(1, 1);
                 string son = hepsi.Substring(2, 1);
 
-                byte bill = Encoding.Default.GetBytes(ilk)[0];
-                byte bim = Encoding.Default.GetBytes(orta)[0];
-                byte bi3 = Encoding.Default.GetBytes(son)[0];
-                int ii = Convert.ToInt32(bill);
-                int im = Convert.ToInt32(bim);
-                int i3 = Convert.ToInt32(bi3);
+                int ii = Encoding.Default.GetBytes(ilk)[0];
+                int im = Encoding.Default.GetBytes(orta)[0];
+                int i3 = Encoding.Default.GetBytes(son)[0];
 
                 // Three characters at offsets 45 to 47 form a base-200 day count: each byte minus
                 // 32 is a digit, clamped at zero, weighted 40000, 200 and 1. For example bytes 33,

@@ -224,9 +224,7 @@ namespace toplu_isler
             degisecek.Clear();
             foreach (int item in ExcelKartlari)
             {
-                Veri v = new Veri();
-                v = VF.TekGetir(dosyaTurleri, item);
-                degisecek.Add(v);
+                degisecek.Add(VF.TekGetir(dosyaTurleri, item));
             }
             // Closing dates are converted for display before binding, the same way as on the
             // closing-date tab.
@@ -257,7 +255,7 @@ namespace toplu_isler
                 int son = Convert.ToInt32(txt_sonkartno.Text);
                 // Both ends are inclusive; for example, 100 to 105 keeps six cards if all of them
                 // exist.
-                degisecek = degisecek.Where(x => ((x.kartNo) >= ilk) && ((x.kartNo) <= son)).ToList();
+                degisecek = degisecek.Where(x => x.kartNo >= ilk && x.kartNo <= son).ToList();
             }
             else if (txt_ilkkarttno.Text != "")
             {
@@ -342,7 +340,7 @@ namespace toplu_isler
             dg_masraf.Items.Refresh();
             // One card can have several expense rows, so the label counts distinct card numbers
             // rather than rows.
-            int prs = eklenecekMasraflar.Select(k => (k.kartNo)).Distinct().Count();
+            int prs = eklenecekMasraflar.Select(k => k.kartNo).Distinct().Count();
             lbl_durum.Content = prs.ToString() + " Kart";
         }
 
@@ -820,7 +818,7 @@ namespace toplu_isler
             try
             {
                 // A name that matches no expense type yields code 0.
-                int kod = (masrafturleri.Where(x => x.Tur == cmb_masrafkodu.Text).Select(x => x.Id)).FirstOrDefault();
+                int kod = masrafturleri.Where(x => x.Tur == cmb_masrafkodu.Text).Select(x => x.Id).FirstOrDefault();
                 txt_masrafkodu.Text = kod.ToString();
             }
             catch (Exception) { }

@@ -31,9 +31,9 @@ namespace toplu_isler
                     Veri vr = new Veri();
                     vr.kartNo = SafeGetInt(dr, "KARTNO");
                     vr.alacakliAdSoyad = turkcekarakterecevir(SafeGetValue(dr,"aAdi"));
-                    string takt = SafeGetValue(dr, 'c'.ToString());
+                    string takt = SafeGetValue(dr, "c");
                     vr.kapanisTarihi = SafeGetValue(dr, "ATARIHLER");
-                    vr.kapanisTarihiEnc = vr.kapanisTarihi.ToString();
+                    vr.kapanisTarihiEnc = vr.kapanisTarihi;
                     try
                     {
                         // An empty or unparseable date leaves takipTarih null instead of failing
@@ -75,7 +75,7 @@ namespace toplu_isler
                 {
                     vr.kartNo = SafeGetInt(dr, "KARTNO");
                     vr.alacakliAdSoyad = turkcekarakterecevir(SafeGetValue(dr, "aAdi"));
-                    string takt = SafeGetValue(dr, 'c'.ToString());
+                    string takt = SafeGetValue(dr, "c");
                     vr.kapanisTarihi = SafeGetValue(dr, "ATARIHLER");
                     vr.kapanisTarihiEnc = vr.kapanisTarihi;
                     try
@@ -130,7 +130,7 @@ namespace toplu_isler
                     mf.alacakliAdSoyad = turkcekarakterecevir(SafeGetValue(dr, "aAdi"));
                     mf.borcluAdSoyad = turkcekarakterecevir(SafeGetValue(dr, "bAdi"));
                     mf.borclu2AdSoyad = turkcekarakterecevir(SafeGetValue(dr, "b2Adi"));
-                    string takt = SafeGetValue(dr, 'c'.ToString());
+                    string takt = SafeGetValue(dr, "c");
                     try
                     {
                         mf.takipTarih = Convert.ToDateTime(takt);
@@ -190,7 +190,7 @@ namespace toplu_isler
             {
                 int colIndex = reader.GetOrdinal(name);
                 if (!reader.IsDBNull(colIndex))
-                    return reader.GetString(colIndex).ToString();
+                    return reader.GetString(colIndex);
                 return string.Empty;
             }
             catch (Exception)
@@ -202,8 +202,7 @@ namespace toplu_isler
         {
             try
             {
-                int colIndex = reader.GetInt32(name);
-                return colIndex;
+                return reader.GetInt32(name);
             }
             catch (Exception)
             {
@@ -241,7 +240,6 @@ namespace toplu_isler
         public string[] DosyaTurleriGetir()
         {
             string enc = "";
-            string[] sonuc;
             try
             {
                 string soru = "Select DURUM from gelirgider WHERE RESIM=202;";
@@ -264,16 +262,13 @@ namespace toplu_isler
             // When the query fails or finds no row, enc stays "". Split then gives a one-element
             // array holding "", so DosyaTuruGetir(…, 1) returns "".
             enc = turkcekarakterecevir(enc.Trim());
-            sonuc = enc.Split(',');
-            return sonuc;
+            return enc.Split(',');
         }
         public string DosyaTuruGetir(string[] dtler, int kod)
         {
-            string tur = "";
             // kod is 1-based: code 1 maps to dtler[0]. A code of 0, a negative code or one above
             // dtler.Length throws IndexOutOfRangeException.
-            tur = dtler[kod - 1];
-            return tur;
+            return dtler[kod - 1];
         }
         public int DosyaTuruKodGetir(string[] dtler, string statu)
         {
