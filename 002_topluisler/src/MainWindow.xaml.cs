@@ -181,12 +181,12 @@ namespace toplu_isler
                 // first column.
                 for (int i = 2; i <= rowCount; i++)
                 {
-                    int str = 0;
+                    int kartNo = 0;
                     try
                     {
                         // An empty or non-numeric cell throws here, and that exception is
                         // swallowed.
-                        str = Convert.ToInt32(rng.Cells[i, 1].Value2.ToString());
+                        kartNo = Convert.ToInt32(rng.Cells[i, 1].Value2.ToString());
 
                     }
                     catch (Exception)
@@ -196,7 +196,7 @@ namespace toplu_isler
 
                     // Unreadable rows are still added with card number 0, so the list keeps one
                     // entry per sheet row.
-                    ExcelKartlar.Add(str);
+                    ExcelKartlar.Add(kartNo);
                 }
                 // The workbook is closed unsaved here, and Excel itself below, whether or not the
                 // load succeeded.
@@ -340,8 +340,8 @@ namespace toplu_isler
             dg_masraf.Items.Refresh();
             // One card can have several expense rows, so the label counts distinct card numbers
             // rather than rows.
-            int prs = eklenecekMasraflar.Select(k => k.kartNo).Distinct().Count();
-            lbl_durum.Content = prs.ToString() + " Kart";
+            int kartSayisi = eklenecekMasraflar.Select(k => k.kartNo).Distinct().Count();
+            lbl_durum.Content = kartSayisi.ToString() + " Kart";
         }
 
         private void DosyaTuru_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
@@ -734,9 +734,9 @@ namespace toplu_isler
                     {
                         // The card's stored dates are fetched and passed along with the raw
                         // DatePicker text of the new closing date.
-                        var t = VF.TarihlerGetir(item.kartNo.ToString());
+                        string atarihler = VF.TarihlerGetir(item.kartNo.ToString());
 
-                        VF.GuncelleKapanisTarihi(item.kartNo, kpntrh, t);
+                        VF.GuncelleKapanisTarihi(item.kartNo, kpntrh, atarihler);
                     }
                 }
                 if (tkptrh != "")

@@ -428,38 +428,38 @@ namespace toplu_isler
             return masraftur;
         }
 
-        public void GuncelleKartStatusu(int dosyano, int statu)
+        public void GuncelleKartStatusu(int kartNo, int statu)
         {
             using (MySqlCommand kom = new MySqlCommand())
             {
                 kom.Connection = MainWindow.conn;
-                kom.CommandText = "Update icratakip set CONTROL1=@c where KARTNO=" + dosyano.ToString();
+                kom.CommandText = "Update icratakip set CONTROL1=@c where KARTNO=" + kartNo.ToString();
                 kom.Parameters.AddWithValue("@c", statu);
                 kom.ExecuteNonQuery();
             }
         }
-        public void GuncelleTakipTarihi(int dosyano, DateTime tarih)
+        public void GuncelleTakipTarihi(int kartNo, DateTime tarih)
         {
             using (MySqlCommand com = new MySqlCommand())
             {
                 com.Connection = MainWindow.conn;
-                com.CommandText = "Update icratakip set c=@ctt where KARTNO=" + dosyano.ToString();
+                com.CommandText = "Update icratakip set c=@ctt where KARTNO=" + kartNo.ToString();
                 com.Parameters.AddWithValue("@ctt", tarih);
                 com.ExecuteNonQuery();
             }
         }
 
-        public void GuncelleIcraDosyaNo(int dosyano, string icradosno)
+        public void GuncelleIcraDosyaNo(int kartNo, string icradosno)
         {
             using (MySqlCommand com = new MySqlCommand())
             {
                 com.Connection = MainWindow.conn;
-                com.CommandText = "Update icratakip set idosyano=@ido where KARTNO=" + dosyano.ToString();
+                com.CommandText = "Update icratakip set idosyano=@ido where KARTNO=" + kartNo.ToString();
                 com.Parameters.AddWithValue("@ido", icradosno);
                 com.ExecuteNonQuery();
             }
         }
-        public void GuncelleIcraDairesi(int dosyano, string icradaire)
+        public void GuncelleIcraDairesi(int kartNo, string icradaire)
         {
             using (MySqlCommand com = new MySqlCommand())
             {
@@ -467,16 +467,16 @@ namespace toplu_isler
                 // Only the first 30 characters are kept.
                 if (icradaire.Length > 30)
                     icradaire = icradaire.Remove(30);
-                com.CommandText = "Update icratakip set icraDaire=@icdaire where KARTNO=" + dosyano.ToString();
+                com.CommandText = "Update icratakip set icraDaire=@icdaire where KARTNO=" + kartNo.ToString();
                 com.Parameters.AddWithValue("@icdaire", icradaire);
                 com.ExecuteNonQuery();
             }
         }
-        public void GuncelleAIcraDairesi(int dosyano, int icradairekod)
+        public void GuncelleAIcraDairesi(int kartNo, int icradairekod)
         {
             string aicradaire = "";
             // When no row matches, aicradaire stays "" and that is what gets passed on.
-            string sql = "Select aAdi from icratakip where KARTNO=" + dosyano;
+            string sql = "Select aAdi from icratakip where KARTNO=" + kartNo;
             MySqlCommand kom = new MySqlCommand();
             kom.Connection = MainWindow.conn;
             kom.CommandText = sql;
@@ -495,12 +495,12 @@ namespace toplu_isler
             using(MySqlCommand k=new MySqlCommand())
             {
                 k.Connection = MainWindow.conn;
-                k.CommandText = "Update icratakip set aAdi=@ad1 where KARTNO=" + dosyano;
+                k.CommandText = "Update icratakip set aAdi=@ad1 where KARTNO=" + kartNo;
                 k.Parameters.AddWithValue("@ad1", toplu);
                 k.ExecuteNonQuery();
             }
         }
-        public void GuncelleKapanisTarihi(int dosyano, string tarih,string atarihler)
+        public void GuncelleKapanisTarihi(int kartNo, string tarih,string atarihler)
         {
             // A value containing "RK" is passed on unchanged. Anything else must parse as a date,
             // or Convert.ToDateTime throws FormatException.
@@ -510,7 +510,7 @@ namespace toplu_isler
             using(MySqlCommand kom=new MySqlCommand())
             {
                 kom.Connection = MainWindow.conn;
-                kom.CommandText = "Update icratakip set ATARIHLER=@atar where KARTNO=" + dosyano.ToString();
+                kom.CommandText = "Update icratakip set ATARIHLER=@atar where KARTNO=" + kartNo.ToString();
                 kom.Parameters.AddWithValue("@atar", atarihler);
                 kom.ExecuteNonQuery();
             }
@@ -533,7 +533,7 @@ namespace toplu_isler
                 com.ExecuteNonQuery();
             }
         }
-        public string TarihlerGetir(string dosyaNo)
+        public string TarihlerGetir(string kartNo)
         {
             string sonuc = "";
             // The KARTNO match uses the string passed in as the parameter value.
@@ -541,7 +541,7 @@ namespace toplu_isler
             MySqlCommand kom = new MySqlCommand();
             kom.Connection = MainWindow.conn;
             kom.CommandText = sql;
-            kom.Parameters.AddWithValue("@kno", dosyaNo);
+            kom.Parameters.AddWithValue("@kno", kartNo);
             using(MySqlDataReader dr=kom.ExecuteReader())
             {
                 while (dr.Read())
