@@ -43,11 +43,11 @@ namespace Bulucu
             localIpTam = localIp;
             int lastDotIndex = localIp.LastIndexOf(@".");
             localIp = localIp.Substring(0, lastDotIndex + 1);
-            // Probes hosts 1 to 254 on port 8082 with a 10 ms wait each; this runs on the UI
+            // Probes hosts 1 to 255 on port 8082 with a 10 ms wait each; this runs on the UI
             // thread, so the window stays frozen until done.
             for (int i = 1; i < 256; i++)
             {
-                if (fonk.ConnectHost(localIp + i.ToString(), 8082, 0.01) == true)
+                if (fonk.ConnectHost(localIp + i.ToString(), 8082, 0.01))
                 {
                     Bilgisayar bilgisayar = new Bilgisayar();
 
@@ -60,7 +60,7 @@ namespace Bulucu
                     bilgisayar.port = "8080";
                     // Later ports overwrite earlier ones, so the last answering port of 3306,
                     // 3309, 3333 wins; 8080 stays if none answer.
-                    for (int port_no = 0; port_no < 3; port_no++)
+                    for (int port_no = 0; port_no < ports.Length; port_no++)
                     {
                         int port = ports[port_no];
                         bool portUsing = fonk.ConnectHost(bilgisayar.ipAdress, port, 0.01);
@@ -84,7 +84,7 @@ namespace Bulucu
             {
                 for (int i = 1; i < 256; i++)
                 {
-                    if (fonk.ConnectHost(localIp + i.ToString(), 8082, 0.1) == true)
+                    if (fonk.ConnectHost(localIp + i.ToString(), 8082, 0.1))
                     {
                         Bilgisayar bilgisayar = new Bilgisayar();
 
@@ -94,7 +94,7 @@ namespace Bulucu
                             continue;
 
                         bilgisayar.port = "8080";
-                        for (int port_no = 0; port_no < 3; port_no++)
+                        for (int port_no = 0; port_no < ports.Length; port_no++)
                         {
                             int port = ports[port_no];
                             bool portUsing = fonk.ConnectHost(bilgisayar.ipAdress, port, 0.1);
