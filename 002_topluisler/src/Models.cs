@@ -44,7 +44,7 @@ namespace toplu_isler
         public DateTime? masrafTarihi { get; set; }
 
         /// <summary>
-        /// Kept as text, in the form produced by sqlrkc.
+        /// Kept as text, as the miktar column reads.
         /// </summary>
         public string masrafMiktar { get; set; }
 
